@@ -1,0 +1,82 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Collected is static and shared by every pickup, so the first collection blocks all the others
+/// until Reset or OnEnable clears it.
+/// </summary>
+[Serializable]
+public class NitroBoost : MonoBehaviour
+{
+	public NitroBoost()
+	{
+		gap = 5;
+	}
+
+	static NitroBoost()
+	{
+	}
+
+	public virtual void Start()
+	{
+		target = GameObject.Find(GameControl.PlayerCar).transform;
+	}
+
+	public static void Reset()
+	{
+		anim = false;
+		Collected = false;
+	}
+
+	public virtual void Update()
+	{
+		// Tests a square of side 2*gap on x and z only, ignoring height; gap 5 gives a 10 by 10
+		// area.
+		if (!(target.position.x > ((Component) this).transform.position.x + gap))
+		{
+			if (!(target.position.x < ((Component) this).transform.position.x - gap))
+			{
+				if (!(target.position.z > ((Component) this).transform.position.z + gap))
+				{
+					if (!(target.position.z < ((Component) this).transform.position.z - gap))
+					{
+						if (!Collected)
+						{
+							print("Boost");
+							Collected = true;
+							GameControl.NosCollected = true;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	public virtual void OnEnable()
+	{
+		Collected = false;
+	}
+
+	public virtual IEnumerator DestroyObject()
+	{
+		yield return new WaitForSeconds(0.5f);
+		((Component) this).gameObject.SetActive(false);
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	private Transform target;
+	private int gap;
+
+	[NonSerialized]
+	public static bool Collected;
+
+	[NonSerialized]
+	public static bool anim;
+}
