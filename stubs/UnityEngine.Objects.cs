@@ -105,7 +105,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return ownTransform; } }
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public void SetActive(bool value)

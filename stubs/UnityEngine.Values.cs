@@ -16,10 +16,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")";
-		}
 	}
 
 	public struct Vector3
@@ -36,9 +32,9 @@ namespace UnityEngine
 		}
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		internal static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+		internal static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
 		public float magnitude { get { return (float) Math.Sqrt(x * x + y * y + z * z); } }
 
@@ -102,7 +98,7 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
 			double half = angle * Math.PI / 360;
@@ -111,7 +107,7 @@ namespace UnityEngine
 		}
 
 		// Euler angles in degrees, applied about z, then x, then y, as the engine does.
-		public static Quaternion Euler(float x, float y, float z)
+		internal static Quaternion Euler(float x, float y, float z)
 		{
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
 		}
@@ -251,7 +247,7 @@ namespace UnityEngine
 		internal float angle;
 		internal Vector2 pivot;
 
-		public static Matrix4x4 identity { get { return new Matrix4x4(); } }
+		internal static Matrix4x4 identity { get { return new Matrix4x4(); } }
 	}
 
 	public static class Mathf

@@ -35,6 +35,14 @@ static class Game
 		Host.Frame();
 	}
 
+	// Damage at the maximum in the race, then the game-over dialog.
+	public static void Crash()
+	{
+		PlayerCar_Script.total_collision = PlayerCar_Script.maxCollision - 1;
+		Host.Hit(GameControl.PlayerCar, "Collider1");
+		Host.Run(1.5f);
+	}
+
 	// What the action printed.
 	public static string Printed(Action action)
 	{

@@ -12,14 +12,6 @@ public class RaceTests
 		return Object.FindObjectsOfType(typeof(Car1AIScript)).Cast<Car1AIScript>().ToArray();
 	}
 
-	// Damage at the maximum, then the game-over dialog.
-	static void Crash()
-	{
-		PlayerCar_Script.total_collision = PlayerCar_Script.maxCollision - 1;
-		Host.Hit(GameControl.PlayerCar, "Collider1");
-		Host.Run(1.5f);
-	}
-
 	[Fact]
 	public void OnlyTheChosenCarDrivesUpToItsSpeedShiftingGearsAndScoringEachFrame()
 	{
@@ -251,6 +243,7 @@ public class RaceTests
 		Host.Run(0.6f);
 		Game.Click("MenuOff");
 		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -258,7 +251,7 @@ public class RaceTests
 	{
 		Game.Start(3);
 		Host.Run(6);
-		string printed = Game.Printed(Crash);
+		string printed = Game.Printed(Game.Crash);
 		Assert.Equal(1, printed.Split("Ads: show Heyzap advert").Length - 1);
 		Assert.Equal(0, Time.timeScale);
 		string score = "" + GameControl.score;
@@ -268,7 +261,7 @@ public class RaceTests
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal(6, PlayerPrefs.GetInt(GameControl.COINS_KEY));
 		Host.Run(1);
-		Crash();
+		Game.Crash();
 		Game.Click("GOMenuOff");
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(6, PlayerPrefs.GetInt(GameControl.COINS_KEY));
@@ -280,7 +273,7 @@ public class RaceTests
 		Game.Start(3);
 		PlayerPrefs.SetInt(GameControl.BEST_SCORE_KEY, 99999);
 		Host.Run(1);
-		Crash();
+		Game.Crash();
 		Assert.Equal("99999", Host.Drawn.Last(d => d.kind == "Label").text);
 		Assert.Equal(99999, PlayerPrefs.GetInt(GameControl.BEST_SCORE_KEY));
 	}

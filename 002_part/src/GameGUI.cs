@@ -536,6 +536,7 @@ public class GameGUI : MonoBehaviour
 			if (!ShowAds)
 				ShowAds = true;
 
+			Time.timeScale = 1;
 			Application.LoadLevel(0);
 			GameState = GameStates.LOADING;
 			GameControl.GetInstance().ResetGameData();
