@@ -12,12 +12,14 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		LeaderboardServer server = null;
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("LEADERBOARD_URL")))
+		// Set but empty, the device plays offline.
+		if (Environment.GetEnvironmentVariable("LEADERBOARD_URL") == null)
 		{
 			server = new LeaderboardServer();
 			Environment.SetEnvironmentVariable("LEADERBOARD_URL", server.Url);
 		}
-		Console.WriteLine("leaderboard at " + Environment.GetEnvironmentVariable("LEADERBOARD_URL"));
+		string url = Environment.GetEnvironmentVariable("LEADERBOARD_URL");
+		Console.WriteLine(url == "" ? "offline: no leaderboard" : "leaderboard at " + url);
 		Boot(Path.GetFullPath("PlayerPrefs.txt"), Environment.TickCount);
 		Host.LoadScene(0);
 		Host.Frame();
@@ -116,6 +118,12 @@ public static class Program
 			return;
 		}
 		Console.WriteLine("  coins at " + GameObject.Find("Pyramid").transform.position + ", nitro at " + GameObject.Find("Nitro").transform.position);
+		GameObject smoke = GameObject.Find("Smoke"), nitro = GameObject.Find("Nitro"), flame = car.transform.Find("NosBoost").gameObject;
+		AnimationClip move = nitro.GetComponent<SM_animRandomizer>().actualAnim;
+		Console.WriteLine("  effects: smoke " + (smoke == null ? "gone" : "scrolled " + smoke.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"))
+			+ ", nitro rim power " + nitro.GetComponent<Renderer>().material.GetFloat("_AllPower").ToString("0.##")
+			+ (move == null ? "" : ", nitro plays " + move.name + " at " + nitro.GetComponent<Animation>()[move.name].speed.ToString("0.##"))
+			+ ", flame " + (flame.activeSelf ? "on, scrolled " + flame.GetComponent<Renderer>().material.GetTextureOffset("_MainTex") : "off"));
 		foreach (Car1AIScript vehicle in UnityEngine.Object.FindObjectsOfType(typeof(Car1AIScript)).Cast<Car1AIScript>()
 			.Where(v => v.transform.position.z > car.transform.position.z).OrderBy(v => v.transform.position.z).Take(3))
 			Console.WriteLine("  ahead: " + vehicle.name + " at " + vehicle.transform.position);

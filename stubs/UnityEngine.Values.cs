@@ -16,6 +16,10 @@ namespace UnityEngine
 			this.y = y;
 		}
 
+		public override string ToString()
+		{
+			return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")";
+		}
 	}
 
 	public struct Vector3
