@@ -109,6 +109,7 @@ namespace UnityEngine
 					DestroyNow(o);
 			level = index;
 			pendingLevel = -1;
+			int kept = objects.Count;
 			building++;
 			try
 			{
@@ -118,7 +119,7 @@ namespace UnityEngine
 			{
 				building--;
 			}
-			foreach (GameObject o in objects.ToArray())
+			foreach (GameObject o in objects.Skip(kept).ToArray())
 				if (o.transform.parent == null)
 					Wake(o);
 		}
@@ -135,21 +136,23 @@ namespace UnityEngine
 		{
 			if (building > 0 || o.destroyed || !o.activeInHierarchy)
 				return;
-			foreach (Component c in o.components.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b == null || b.destroyed || !o.activeInHierarchy)
-					continue;
-				if (!b.awoken)
-				{
-					b.awoken = true;
-					Call(b, "Awake");
-				}
-				if (b.enabled && o.activeInHierarchy)
-					Call(b, "OnEnable");
-			}
+			foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToArray())
+				Enable(b);
 			foreach (Transform child in o.transform.children.ToArray())
 				Wake(child.gameObject);
+		}
+
+		internal static void Enable(MonoBehaviour b)
+		{
+			if (building > 0 || b.destroyed || !b.gameObject.activeInHierarchy)
+				return;
+			if (!b.awoken)
+			{
+				b.awoken = true;
+				Call(b, "Awake");
+			}
+			if (b.enabled && b.gameObject.activeInHierarchy)
+				Call(b, "OnEnable");
 		}
 
 		/// <summary>A click at a screen point (top-left origin, as GUI rects), in the next frame.</summary>

@@ -149,8 +149,8 @@ namespace UnityEngine
 				if (field.FieldType == typeof(GUIStyle) && field.GetValue(component) == null)
 					field.SetValue(component, new GUIStyle());
 			Attach(component);
-			if (Host.building == 0 && activeInHierarchy)
-				Host.Wake(this);
+			if (component is MonoBehaviour)
+				Host.Enable((MonoBehaviour) component);
 			return component;
 		}
 

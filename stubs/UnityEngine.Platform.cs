@@ -160,11 +160,6 @@ namespace UnityEngine
 			Values()[key] = value;
 		}
 
-		public static void DeleteAll()
-		{
-			Values().Clear();
-		}
-
 		public static void Save()
 		{
 			if (path != null)

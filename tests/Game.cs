@@ -9,11 +9,10 @@ using UnityEngine;
 // Starts the example's game and plays it as a person would.
 static class Game
 {
-	// A fresh start in that scene, with nothing saved, after its first frame.
+	// A fresh start in that scene, with nothing saved (no PlayerPrefs file), after its first frame.
 	public static void Start(int scene, string car = "Ferrarienzo")
 	{
 		Program.Boot(null, 1);
-		PlayerPrefs.DeleteAll();
 		GameControl.PlayerCar = car;
 		GameControl.GetInstance().VolumeOn = true;
 		GameControl.GetInstance().ResetGameData();

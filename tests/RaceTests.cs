@@ -39,7 +39,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void TiltSteersAndATouchInTheBrakeAreaBrakesWithTheLightsOn()
+	public void TiltOrTheAxisSteersAndATouchInTheBrakeAreaBrakesWithTheLightsOn()
 	{
 		Game.Start(3);
 		Host.Run(6);
@@ -48,6 +48,10 @@ public class RaceTests
 		Host.Run(1);
 		Assert.True(Mathf.Abs(Car.transform.position.x - x) > 1);
 		Host.Tilt(0);
+		Host.Horizontal = 1;
+		Host.Frame();
+		Assert.Equal(1000f / PlayerCar_Script.CurrentSpeed, Car.GetComponent<PlayerCar_Script>().FrontLeftWheel.steerAngle, 2);
+		Host.Horizontal = 0;
 		int speed = PlayerCar_Script.CurrentSpeed;
 		Host.Touch(640, 400);
 		Host.Run(2);
