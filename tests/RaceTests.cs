@@ -92,19 +92,16 @@ public class RaceTests
 		PlayerCar_Script driver = Car.GetComponent<PlayerCar_Script>();
 		var cases = new[]
 		{
-			new { model = driver.Car1Model, direction = CarDirection.Normal, from = CarPosition.Left, to = GameControl.CarPosLeft },
-			new { model = driver.Car1Model, direction = CarDirection.Right, from = CarPosition.Center, to = GameControl.CarPosRight },
-			new { model = driver.Car2Model, direction = CarDirection.Left, from = CarPosition.Center, to = GameControl.CarPosLeft },
-			new { model = driver.Car1Model, direction = CarDirection.Right, from = CarPosition.Left, to = GameControl.CarPosCenter },
-			new { model = driver.TruckModel, direction = CarDirection.Left, from = CarPosition.Right, to = GameControl.TruckPosCenter },
-			new { model = driver.TruckModel, direction = CarDirection.Right, from = CarPosition.Center, to = GameControl.TruckPosRight },
+			new { model = driver.Car1Model, direction = CarDirection.Normal, from = CarPosition.Left, x = GameControl.CarPosLeft, to = GameControl.CarPosLeft },
+			new { model = driver.Car1Model, direction = CarDirection.Right, from = CarPosition.Center, x = GameControl.CarPosCenter, to = GameControl.CarPosRight },
+			new { model = driver.Car2Model, direction = CarDirection.Left, from = CarPosition.Center, x = GameControl.CarPosCenter, to = GameControl.CarPosLeft },
+			new { model = driver.Car1Model, direction = CarDirection.Right, from = CarPosition.Left, x = GameControl.CarPosLeft, to = GameControl.CarPosCenter },
+			new { model = driver.TruckModel, direction = CarDirection.Left, from = CarPosition.Right, x = GameControl.TruckPosRight, to = GameControl.TruckPosCenter },
+			new { model = driver.TruckModel, direction = CarDirection.Right, from = CarPosition.Center, x = GameControl.TruckPosCenter, to = GameControl.TruckPosRight },
 		};
-		Car1AIScript[] vehicles = cases.Select(c => ((Transform) Object.Instantiate(c.model, Vector3.zero, Quaternion.identity)).GetComponent<Car1AIScript>()).ToArray();
+		Car1AIScript[] vehicles = cases.Select(c => ((Transform) Object.Instantiate(c.model, new Vector3(c.x, 0, 0), Quaternion.identity)).GetComponent<Car1AIScript>()).ToArray();
 		for (int i = 0; i < cases.Length; i++)
-		{
-			vehicles[i].transform.position = new Vector3(vehicles[i].LaneX(cases[i].from), 0, 0);
 			vehicles[i].setPosition(cases[i].direction, cases[i].from);
-		}
 		Host.Run(5);
 		for (int i = 0; i < cases.Length; i++)
 			Assert.Equal(cases[i].to, vehicles[i].transform.position.x, 2);

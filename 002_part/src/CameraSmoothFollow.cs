@@ -10,8 +10,7 @@ public class CameraSmoothFollow : MonoBehaviour
 {
 	public float height = 12;
 	public float distance = 20;
-	public float damping = 3;
-
+	private float damping = 3;
 	private Transform target;
 
 	public virtual void Start()

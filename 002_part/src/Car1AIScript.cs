@@ -10,8 +10,8 @@ using UnityEngine;
 public class Car1AIScript : MonoBehaviour
 {
 	public float speed = 60;
-	public float laneChangeSpeed = 8;
 
+	private float laneChangeSpeed = 8;
 	private float laneX;
 
 	public virtual void setPosition(CarDirection direction, CarPosition position)
@@ -25,7 +25,7 @@ public class Car1AIScript : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	public virtual float LaneX(CarPosition lane)
+	protected virtual float LaneX(CarPosition lane)
 	{
 		if (lane == CarPosition.Left)
 			return GameControl.CarPosLeft;

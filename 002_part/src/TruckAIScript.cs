@@ -6,7 +6,7 @@ using System;
 [Serializable]
 public class TruckAIScript : Car1AIScript
 {
-	public override float LaneX(CarPosition lane)
+	protected override float LaneX(CarPosition lane)
 	{
 		if (lane == CarPosition.Left)
 			return GameControl.TruckPosLeft;
