@@ -59,6 +59,8 @@ public static class Program
 		{
 			case "click/3":
 				Host.Click(a, b);
+				// The engine repaints the frame that answers a click (or draws the loaded scene) before it is seen.
+				Host.Frame();
 				break;
 			case "touch/3":
 				Host.Touch(a, b);
@@ -112,11 +114,9 @@ public static class Program
 		if (car == null || Application.loadedLevel % 2 == 0)
 			return;
 		Console.WriteLine("  " + car.name + " at " + car.transform.position + ", speed " + (int) car.rigidbody.velocity.magnitude);
+		Console.WriteLine("  camera at " + GameObject.Find(Application.loadedLevel == 1 ? "Main Camera" : "Camera").transform.position);
 		if (Application.loadedLevel == 1)
-		{
-			Console.WriteLine("  camera at " + GameObject.Find("Main Camera").transform.position);
 			return;
-		}
 		Console.WriteLine("  coins at " + GameObject.Find("Pyramid").transform.position + ", nitro at " + GameObject.Find("Nitro").transform.position);
 		GameObject smoke = GameObject.Find("Smoke"), nitro = GameObject.Find("Nitro"), flame = car.transform.Find("NosBoost").gameObject;
 		AnimationClip move = nitro.GetComponent<SM_animRandomizer>().actualAnim;

@@ -1,5 +1,5 @@
-// Stand-in for the two runtime helpers of the Boo and UnityScript compilers that the decompiled
-// scripts call: string joining and array length.
+// Stand-in for the two runtime helpers of the Boo and UnityScript compilers that the scripts call:
+// string joining and array length.
 using System;
 
 namespace Boo.Lang.Runtime
