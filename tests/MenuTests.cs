@@ -40,7 +40,7 @@ public class MenuTests
 	{
 		Game.Start(0);
 		Rect r = Game.Drawn("play").rect;
-		Assert.Equal("546,304 225x112", r.ToString());
+		Assert.Equal("528,304 225x112", r.ToString());
 		Host.Touch(r.x + 10, r.y + 10);
 		Host.Frame();
 		Assert.True(Game.Drawn("play").rect.width > r.width);
@@ -191,6 +191,10 @@ public class MenuTests
 		Host.Frame();
 		Assert.Equal(locked, Game.Drawn("Locked") != null);
 		Assert.Equal(locked, Game.Drawn("race") == null);
+		Host.LoadScene(2);
+		Host.Frame();
+		Assert.NotNull(Game.Drawn("Murcilago"));
+		Assert.NotNull(Game.Drawn(locked ? "Get 800 Coins to unlock this Car" : "Top Speed 280 km/h"));
 	}
 
 	[Fact]

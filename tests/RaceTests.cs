@@ -83,6 +83,9 @@ public class RaceTests
 			Host.Frame();
 		int gap = (int) (800 + (PlayerCar_Script.CurrentSpeed - 100) * 200 / 60f);
 		Assert.Equal((long) Car.transform.position.z + gap, Traffic()[0].transform.position.z);
+		GameControl.GetInstance().SetSpeedLimits(200, 260);
+		Host.Run(8);
+		Assert.All(Traffic(), v => Assert.True(v.transform.position.z < Car.transform.position.z + 1300));
 	}
 
 	[Fact]

@@ -221,13 +221,13 @@ public class ButtonController : MonoBehaviour {
 		float baseWidth = designWidth/designHeight;
 		float ratio = GetMainGameViewSize().x/GetMainGameViewSize().y;
 		// When the screen is wider than the design aspect, half the extra width is added to centre
-		// the layout. A 960x640 design on 1920x1080 gives diffx about 1.185 and an offset of about
-		// 177.8, so x 100 maps to about 346.5.
+		// the layout. A 960x640 design on 1920x1080 gives diffx about 1.185 and an offset of 150,
+		// so x 100 maps to 318.75.
 		float diffx = ratio/baseWidth;
 		
 		float diffValue = 0;
 		if(diffx > 1)
-			diffValue = (diffx - 1)*GetMainGameViewSize().x;
+			diffValue = (diffx - 1)*GetValue(designWidth);
 		return value * GetMainGameViewSize().y/designHeight + diffValue/2;
 	}
 	

@@ -97,7 +97,7 @@ public class MainMenuScript : MonoBehaviour
 		
 		h = Screen.height;
 		
-		sound = true;
+		sound = GameControl.GetInstance().VolumeOn;
 		
 		#region Load Textures
 		
@@ -247,7 +247,7 @@ public class MainMenuScript : MonoBehaviour
 	public virtual void MapMenu ()
 	{
 		// The toggle result is written into GameControl every frame, so the menu's sound flag,
-		// which Start resets to true, decides VolumeOn while the menu is shown.
+		// which Start reads from VolumeOn, decides VolumeOn while the menu is shown.
 		sound =	GUI.Toggle(new Rect(0.72f*w,0.43f*h,0.23f*w,0.1f*h),sound,"",SoundBtnStyle);
 		
 		if(sound) {

@@ -432,9 +432,10 @@ public class PlayerCar_Script : MonoBehaviour
 				if(disForCars > distanceBetweenCars)
 				{
 					distance  = 250;
-					IncreaseInGap = 1000;
-					// This band adds (CurrentSpeed - 160) * 1000 to the existing gap instead of
-					// starting from a base value.
+					IncreaseInGap = distance/80;
+
+					GapBetweenCars = 1000;
+					// At speed 200, 1000 + 40 * 250/80 = 1125 units ahead.
 					GapBetweenCars = (int)(GapBetweenCars + ((80 - (240 - CurrentSpeed)) * IncreaseInGap ));
 					
 					disForCars = 0;

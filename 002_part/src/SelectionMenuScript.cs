@@ -67,12 +67,16 @@ public class SelectionMenuScript : MonoBehaviour
 			FerrariEnzo.SetActive(false);
 			Murcilago.SetActive(true);
 			RoadStream.SetActive(false);
+			CarName = "Murcilago";
+			CarStatus = CoinsCollected >= MurcilagoCoins ? "Top Speed 280 km/h" : RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", MurcilagoCoins), " Coins to unlock this Car");
 		}
 		if (GameControl.PlayerCar == "RoadStream")
 		{
 			FerrariEnzo.SetActive(false);
 			Murcilago.SetActive(false);
 			RoadStream.SetActive(true);
+			CarName = "RoadStream";
+			CarStatus = CoinsCollected >= RoadStreamCoins ? "Top Speed 300 km/h" : RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", RoadStreamCoins), " Coins to unlock this Car");
 		}
 	}
 
