@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 // This is the base script for making a animation randomly select from a list.
 
@@ -27,7 +26,7 @@ public class SM_animRandomizer : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		float index = Mathf.Round(UnityEngine.Random.Range(0, Extensions.get_length(animList)));
+		float index = Mathf.Round(UnityEngine.Random.Range(0, animList.Length));
 		actualAnim = animList[(int) index];
 		animation.Play(actualAnim.name);
 		animation[actualAnim.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);

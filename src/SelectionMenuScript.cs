@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -68,7 +67,7 @@ public class SelectionMenuScript : MonoBehaviour
 			Murcilago.SetActive(true);
 			RoadStream.SetActive(false);
 			CarName = "Murcilago";
-			CarStatus = CoinsCollected >= MurcilagoCoins ? "Top Speed 280 km/h" : RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", MurcilagoCoins), " Coins to unlock this Car");
+			CarStatus = CoinsCollected >= MurcilagoCoins ? "Top Speed 280 km/h" : "Get " + MurcilagoCoins + " Coins to unlock this Car";
 		}
 		if (GameControl.PlayerCar == "RoadStream")
 		{
@@ -76,7 +75,7 @@ public class SelectionMenuScript : MonoBehaviour
 			Murcilago.SetActive(false);
 			RoadStream.SetActive(true);
 			CarName = "RoadStream";
-			CarStatus = CoinsCollected >= RoadStreamCoins ? "Top Speed 300 km/h" : RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", RoadStreamCoins), " Coins to unlock this Car");
+			CarStatus = CoinsCollected >= RoadStreamCoins ? "Top Speed 300 km/h" : "Get " + RoadStreamCoins + " Coins to unlock this Car";
 		}
 	}
 
@@ -127,7 +126,7 @@ public class SelectionMenuScript : MonoBehaviour
 				else
 				{
 					isLocked = true;
-					CarStatus = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", RoadStreamCoins), " Coins to unlock this Car");
+					CarStatus = "Get " + RoadStreamCoins + " Coins to unlock this Car";
 				}
 			}
 			else
@@ -147,7 +146,7 @@ public class SelectionMenuScript : MonoBehaviour
 					else
 					{
 						isLocked = true;
-						CarStatus = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", MurcilagoCoins), " Coins to unlock this Car");
+						CarStatus = "Get " + MurcilagoCoins + " Coins to unlock this Car";
 					}
 				}
 				else
@@ -183,7 +182,7 @@ public class SelectionMenuScript : MonoBehaviour
 				else
 				{
 					isLocked = true;
-					CarStatus = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", MurcilagoCoins), " Coins to unlock this Car");
+					CarStatus = "Get " + MurcilagoCoins + " Coins to unlock this Car";
 				}
 			}
 			else
@@ -203,7 +202,7 @@ public class SelectionMenuScript : MonoBehaviour
 					else
 					{
 						isLocked = true;
-						CarStatus = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Get ", RoadStreamCoins), " Coins to unlock this Car");
+						CarStatus = "Get " + RoadStreamCoins + " Coins to unlock this Car";
 					}
 				}
 				else
@@ -228,7 +227,7 @@ public class SelectionMenuScript : MonoBehaviour
 		MainGUI.alignment = TextAnchor.MiddleLeft;
 		// CoinsCollected is set only in Start, so the shown count never changes while this screen
 		// is open.
-		GUI.Label(new Rect(0.06f * (float) w, (float) 0, 0.1f * (float) w, 0.1f * (float) w), RuntimeServices.op_Addition(string.Empty, CoinsCollected), MainGUI);
+		GUI.Label(new Rect(0.06f * (float) w, (float) 0, 0.1f * (float) w, 0.1f * (float) w), "" + CoinsCollected, MainGUI);
 		// The bottom bar spans the full width and is 0.15h tall, starting 0.17h above the bottom.
 		// Its buttons are squares with side num4.
 		Rect position2 = new Rect((float) 0, (float) h - 0.17f * (float) h, (float) w, 0.15f * (float) h);
