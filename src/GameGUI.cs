@@ -854,7 +854,7 @@ public class GameGUI : MonoBehaviour
 	}
 
 	public virtual bool CheckInternet () 
-	{ return (Network.player.ipAddress.ToString()!="0.0.0.0")?true:false; }
+	{ return Network.player.ipAddress != "0.0.0.0"; }
 
 	#endregion
 

@@ -34,13 +34,13 @@ public class NitroBoost : MonoBehaviour
 	{
 		// Tests a square of side 2*gap on x and z only, ignoring height; gap 5 gives a 10 by 10
 		// area.
-		if (!(target.position.x > ((Component) this).transform.position.x + gap))
+		if (!(target.position.x > transform.position.x + gap))
 		{
-			if (!(target.position.x < ((Component) this).transform.position.x - gap))
+			if (!(target.position.x < transform.position.x - gap))
 			{
-				if (!(target.position.z > ((Component) this).transform.position.z + gap))
+				if (!(target.position.z > transform.position.z + gap))
 				{
-					if (!(target.position.z < ((Component) this).transform.position.z - gap))
+					if (!(target.position.z < transform.position.z - gap))
 					{
 						if (!Collected)
 						{
@@ -62,7 +62,7 @@ public class NitroBoost : MonoBehaviour
 	public virtual IEnumerator DestroyObject()
 	{
 		yield return new WaitForSeconds(0.5f);
-		((Component) this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public virtual void Main()

@@ -467,14 +467,14 @@ public class PlayerCar_Script : MonoBehaviour
 
 			
 			 // placing coins
-			int distForCoinsPlacement = (int)UnityEngine.Random.Range(500,650);
+			int distForCoinsPlacement = UnityEngine.Random.Range(500,650);
 			if(this.transform.position.z - startPosForCoins > distForCoinsPlacement)
 			{
 				startPosForCoins = (int)transform.position.z;
 				StartCoroutine("placeCoins",transform.position);
 			}
 			// placing NOS
-			int distForNOSPlacement = (int)UnityEngine.Random.Range(650,700);
+			int distForNOSPlacement = UnityEngine.Random.Range(650,700);
 			if(this.transform.position.z - startPosForNOS > distForNOSPlacement)
 			{
 				startPosForNOS = (int)transform.position.z;

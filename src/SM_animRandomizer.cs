@@ -26,8 +26,8 @@ public class SM_animRandomizer : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		float index = Mathf.Round(UnityEngine.Random.Range(0, animList.Length));
-		actualAnim = animList[(int) index];
+		int index = UnityEngine.Random.Range(0, animList.Length);
+		actualAnim = animList[index];
 		animation.Play(actualAnim.name);
 		animation[actualAnim.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);
 	}

@@ -19,7 +19,7 @@ public class SM_destroyThisTimed : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		UnityEngine.Object.Destroy(gameObject, destroyTime);
+		Destroy(gameObject, destroyTime);
 	}
 
 	public virtual void Update()

@@ -38,18 +38,18 @@ public class SelectionMenuScript : MonoBehaviour
 		LoadingTex = Resources.Load("LoadingBg") as Texture;
 		CoinsBarTex = Resources.Load("CoinsBar") as Texture;
 		ButtonsBarTex = Resources.Load("bar") as Texture;
-		PrevBtnStyle.normal.background = Resources.Load("PrevOff") as Texture as Texture2D;
-		PrevBtnStyle.hover.background = Resources.Load("PrevOn") as Texture as Texture2D;
-		PrevBtnStyle.active.background = Resources.Load("PrevOn") as Texture as Texture2D;
-		NextBtnStyle.normal.background = Resources.Load("NextOff") as Texture as Texture2D;
-		NextBtnStyle.hover.background = Resources.Load("NextOn") as Texture as Texture2D;
-		NextBtnStyle.active.background = Resources.Load("NextOn") as Texture as Texture2D;
-		BackBtnStyle.normal.background = Resources.Load("back") as Texture as Texture2D;
-		BackBtnStyle.hover.background = Resources.Load("back") as Texture as Texture2D;
-		BackBtnStyle.active.background = Resources.Load("back") as Texture as Texture2D;
-		StartBtnStyle.normal.background = Resources.Load("race") as Texture as Texture2D;
-		StartBtnStyle.hover.background = Resources.Load("race") as Texture as Texture2D;
-		StartBtnStyle.active.background = Resources.Load("race") as Texture as Texture2D;
+		PrevBtnStyle.normal.background = Resources.Load("PrevOff") as Texture2D;
+		PrevBtnStyle.hover.background = Resources.Load("PrevOn") as Texture2D;
+		PrevBtnStyle.active.background = Resources.Load("PrevOn") as Texture2D;
+		NextBtnStyle.normal.background = Resources.Load("NextOff") as Texture2D;
+		NextBtnStyle.hover.background = Resources.Load("NextOn") as Texture2D;
+		NextBtnStyle.active.background = Resources.Load("NextOn") as Texture2D;
+		BackBtnStyle.normal.background = Resources.Load("back") as Texture2D;
+		BackBtnStyle.hover.background = Resources.Load("back") as Texture2D;
+		BackBtnStyle.active.background = Resources.Load("back") as Texture2D;
+		StartBtnStyle.normal.background = Resources.Load("race") as Texture2D;
+		StartBtnStyle.hover.background = Resources.Load("race") as Texture2D;
+		StartBtnStyle.active.background = Resources.Load("race") as Texture2D;
 		// GameControl.PlayerCar must match a scene object name, because Find looks it up each time
 		// the car changes.
 		SelectedCar = GameObject.Find(GameControl.PlayerCar).transform;
@@ -89,24 +89,24 @@ public class SelectionMenuScript : MonoBehaviour
 	{
 		// The title bar is 0.8h wide and centred horizontally. On 1920x1080 it is 864 wide at x
 		// 528 and 162 tall.
-		float width = 0.8f * (float) h;
-		Rect position = new Rect(0.5f * (float) w - 0.8f * (float) h * 0.5f, (float) 0 * (float) h, width, 0.15f * (float) h);
+		float width = 0.8f * h;
+		Rect position = new Rect(0.5f * w - 0.8f * h * 0.5f, 0 * h, width, 0.15f * h);
 		GUI.BeginGroup(position);
 		int num = (int) position.width;
 		int num2 = (int) position.height;
-		GUI.DrawTexture(new Rect((float) 0, (float) 0, (float) num, (float) num2), CarTitleFrame);
+		GUI.DrawTexture(new Rect(0, 0, num, num2), CarTitleFrame);
 		// MainGUI is shared and restyled before each label. Font sizes go through
 		// GameControl.GetFontSize.
 		MainGUI.fontSize = GameControl.GetFontSize(18);
 		MainGUI.normal.textColor = Color.white;
 		MainGUI.alignment = TextAnchor.MiddleCenter;
-		GUI.Label(new Rect(0.1f * (float) num, 0.03f * (float) num2, 0.8f * (float) num, 0.1f * (float) num), CarName, MainGUI);
+		GUI.Label(new Rect(0.1f * num, 0.03f * num2, 0.8f * num, 0.1f * num), CarName, MainGUI);
 		MainGUI.fontSize = GameControl.GetFontSize(40);
 		MainGUI.normal.textColor = Color.yellow;
-		GUI.Label(new Rect(0.05f * (float) num, 0.35f * (float) num2, 0.9f * (float) num, 0.1f * (float) num), CarStatus, MainGUI);
+		GUI.Label(new Rect(0.05f * num, 0.35f * num2, 0.9f * num, 0.1f * num), CarStatus, MainGUI);
 		GUI.EndGroup();
 		// Prev goes Ferrarienzo, RoadStream, Murcilago, then back to Ferrarienzo.
-		if (GUI.Button(new Rect(0.005f * (float) w, 0.4f * (float) h, 0.1f * (float) w, 0.11f * (float) w), string.Empty, PrevBtnStyle))
+		if (GUI.Button(new Rect(0.005f * w, 0.4f * h, 0.1f * w, 0.11f * w), string.Empty, PrevBtnStyle))
 		{
 			print(CoinsCollected);
 			if (GameControl.PlayerCar == "Ferrarienzo")
@@ -165,7 +165,7 @@ public class SelectionMenuScript : MonoBehaviour
 			}
 		}
 		// Next runs the other way: Ferrarienzo, Murcilago, RoadStream, Ferrarienzo.
-		if (GUI.Button(new Rect(w - 0.1f * (float) w - 0.01f * (float) w, 0.4f * (float) h, 0.1f * (float) w, 0.11f * (float) w), string.Empty, NextBtnStyle))
+		if (GUI.Button(new Rect(w - 0.1f * w - 0.01f * w, 0.4f * h, 0.1f * w, 0.11f * w), string.Empty, NextBtnStyle))
 		{
 			if (GameControl.PlayerCar == "Ferrarienzo")
 			{
@@ -220,21 +220,21 @@ public class SelectionMenuScript : MonoBehaviour
 				}
 			}
 		}
-		GUI.DrawTexture(new Rect((float) 0, (float) 0, 0.18f * (float) w, 0.12f * (float) h), ButtonsBarTex);
-		GUI.DrawTexture(new Rect(0.01f * (float) w, 0.04f * (float) h, 0.04f * (float) w, 0.04f * (float) w), CoinsBarTex);
+		GUI.DrawTexture(new Rect(0, 0, 0.18f * w, 0.12f * h), ButtonsBarTex);
+		GUI.DrawTexture(new Rect(0.01f * w, 0.04f * h, 0.04f * w, 0.04f * w), CoinsBarTex);
 		MainGUI.fontSize = GameControl.GetFontSize(22);
 		MainGUI.normal.textColor = Color.white;
 		MainGUI.alignment = TextAnchor.MiddleLeft;
 		// CoinsCollected is set only in Start, so the shown count never changes while this screen
 		// is open.
-		GUI.Label(new Rect(0.06f * (float) w, (float) 0, 0.1f * (float) w, 0.1f * (float) w), "" + CoinsCollected, MainGUI);
+		GUI.Label(new Rect(0.06f * w, 0, 0.1f * w, 0.1f * w), "" + CoinsCollected, MainGUI);
 		// The bottom bar spans the full width and is 0.15h tall, starting 0.17h above the bottom.
 		// Its buttons are squares with side num4.
-		Rect position2 = new Rect((float) 0, (float) h - 0.17f * (float) h, (float) w, 0.15f * (float) h);
+		Rect position2 = new Rect(0, h - 0.17f * h, w, 0.15f * h);
 		GUI.BeginGroup(position2);
 		int num3 = (int) position2.width;
 		int num4 = (int) position2.height;
-		if (GUI.Button(new Rect(0.04f * (float) num3, (float) 0, (float) num4, (float) num4), string.Empty, BackBtnStyle))
+		if (GUI.Button(new Rect(0.04f * num3, 0, num4, num4), string.Empty, BackBtnStyle))
 		{
 			Application.LoadLevel(1);
 		}
@@ -246,14 +246,14 @@ public class SelectionMenuScript : MonoBehaviour
 		}
 		else
 		{
-			if (GUI.Button(new Rect((float) num3 - 0.15f * (float) num3, (float) 0, (float) num4, (float) num4), string.Empty, StartBtnStyle))
+			if (GUI.Button(new Rect(num3 - 0.15f * num3, 0, num4, num4), string.Empty, StartBtnStyle))
 			{
 				isLocked = false;
 				isLoading = true;
 				Application.LoadLevel(3);
 			}
 		}
-		Rect position3 = new Rect(0.4f * (float) num3, 0.12f * (float) num4, 0.2f * (float) num3, 0.06f * (float) num3);
+		Rect position3 = new Rect(0.4f * num3, 0.12f * num4, 0.2f * num3, 0.06f * num3);
 		GUI.BeginGroup(position3);
 		GUI.EndGroup();
 		GUI.EndGroup();
@@ -261,7 +261,7 @@ public class SelectionMenuScript : MonoBehaviour
 		{
 			// The lock badge takes both sides from the width (0.29w by 0.4w) and is centred on
 			// screen.
-			GUI.DrawTexture(new Rect((float) w * 0.5f - 0.29f * (float) w * 0.5f, (float) h * 0.5f - 0.4f * (float) w * 0.5f, 0.29f * (float) w, 0.4f * (float) w), LockedTex);
+			GUI.DrawTexture(new Rect(w * 0.5f - 0.29f * w * 0.5f, h * 0.5f - 0.4f * w * 0.5f, 0.29f * w, 0.4f * w), LockedTex);
 		}
 		// Runs on every OnGUI pass while isLoading, including the interstitial call.
 		if (isLoading)
@@ -275,11 +275,11 @@ public class SelectionMenuScript : MonoBehaviour
 	/// </summary>
 	public virtual void ShowLoading()
 	{
-		GUI.DrawTexture(new Rect((float) 0, (float) 0, (float) w, (float) h), LoadingTex);
+		GUI.DrawTexture(new Rect(0, 0, w, h), LoadingTex);
 		MainGUI.fontSize = GameControl.GetFontSize(10);
 		MainGUI.normal.textColor = Color.white;
 		MainGUI.alignment = TextAnchor.MiddleCenter;
-		GUI.Label(new Rect(0.5f * (float) w - 0.5f * (float) w * 0.5f, 0.5f * (float) h - 0.1f * (float) w * 0.5f, 0.5f * (float) w, 0.1f * (float) w), "Loading...", MainGUI);
+		GUI.Label(new Rect(0.5f * w - 0.5f * w * 0.5f, 0.5f * h - 0.1f * w * 0.5f, 0.5f * w, 0.1f * w), "Loading...", MainGUI);
 		AdsManager.Instance.ShowInterstitial();
 	}
 
