@@ -7,19 +7,11 @@ using UnityEngine;
 [Serializable]
 public class CreateScore : MonoBehaviour
 {
-	public CreateScore()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
 
 	public virtual void SendScore()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

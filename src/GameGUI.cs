@@ -857,8 +857,6 @@ public class GameGUI : MonoBehaviour
 	{ return Network.player.ipAddress != "0.0.0.0"; }
 
 	#endregion
-
-	public virtual void Main (){}
 	
 	#endregion
 }

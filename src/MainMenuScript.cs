@@ -344,10 +344,6 @@ public class MainMenuScript : MonoBehaviour
 		           "Loading...", MainGUI);
 		
 	}
-
-	public virtual void Main ()
-	{
-	}
 	
 	
 }

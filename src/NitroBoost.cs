@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,10 +12,6 @@ public class NitroBoost : MonoBehaviour
 	public NitroBoost()
 	{
 		gap = 5;
-	}
-
-	static NitroBoost()
-	{
 	}
 
 	public virtual void Start()
@@ -63,10 +58,6 @@ public class NitroBoost : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		gameObject.SetActive(false);
-	}
-
-	public virtual void Main()
-	{
 	}
 
 	private Transform target;

@@ -905,7 +905,4 @@ public class PlayerCar_Script : MonoBehaviour
 			CurrentGear = AppropriateGear;
 		}
 	}
-
-    public virtual void Main() {
-    }
 }

@@ -30,8 +30,4 @@ public class SM_TransRimShaderFader : MonoBehaviour
 		currStr = startStr - timeGoes;
 		renderer.material.SetFloat("_AllPower", currStr);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

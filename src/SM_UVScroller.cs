@@ -35,8 +35,4 @@ public class SM_UVScroller : MonoBehaviour
 		timeWentX += Time.deltaTime * speedX;
 		renderer.materials[targetMaterialSlot].SetTextureOffset("_MainTex", new Vector2(timeWentX, timeWentY));
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -31,8 +31,4 @@ public class SM_animRandomizer : MonoBehaviour
 		animation.Play(actualAnim.name);
 		animation[actualAnim.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -23,8 +23,4 @@ public class SM_animSpeedRandomizer : MonoBehaviour
 	{
 		animation[animation.clip.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

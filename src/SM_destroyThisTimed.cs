@@ -25,8 +25,4 @@ public class SM_destroyThisTimed : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -283,10 +283,6 @@ public class SelectionMenuScript : MonoBehaviour
 		AdsManager.Instance.ShowInterstitial();
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	private int w;
 	private int h;
 	public GameObject FerrariEnzo;
