@@ -287,7 +287,7 @@ public class GameGUI : MonoBehaviour
 		// isCrashed stays set, so a new coroutine starts every frame; CrashTimeNoted makes only
 		// the first one switch the state.
 		if (GameControl.GetInstance ().isCrashed)
-		StartCoroutine (BikeCrashed ());
+		StartCoroutine (CarCrashed ());
 
 		currentSpeed = (int)target.rigidbody.velocity.magnitude;
 
@@ -324,7 +324,7 @@ public class GameGUI : MonoBehaviour
 		}
 	}
 	
-	public virtual IEnumerator BikeCrashed () {//Time to Show GameOver animation before Dialog
+	public virtual IEnumerator CarCrashed () {//Time to Show GameOver animation before Dialog
 		
 		if (!CrashTimeNoted)
 		{
@@ -403,23 +403,23 @@ public class GameGUI : MonoBehaviour
 		}
 		
 		
-		int currentScore = 0;
+		int savedBestScore = 0;
 		
 		int currentCoins = GameControl.coins;
-		int currentLevel = GameControl.score;
+		int runScore = GameControl.score;
 		
-		// The first game ever seeds the stored best with this run's score; currentScore stays 0,
+		// The first game ever seeds the stored best with this run's score; savedBestScore stays 0,
 		// so the check below also sends the score.
 		if (PlayerPrefs.HasKey (GameControl.BEST_SCORE_KEY)) {
-			currentScore = PlayerPrefs.GetInt (GameControl.BEST_SCORE_KEY);
+			savedBestScore = PlayerPrefs.GetInt (GameControl.BEST_SCORE_KEY);
 		} else {
 			PlayerPrefs.SetInt (GameControl.BEST_SCORE_KEY, GameControl.score);
 			PlayerPrefs.Save ();
 		}
 		// A new personal best is stored but only saved by a later PlayerPrefs.Save. It is sent
 		// online only when the device reports an IP.
-		if (currentScore < currentLevel) {
-			PlayerPrefs.SetInt (GameControl.BEST_SCORE_KEY, currentLevel);
+		if (savedBestScore < runScore) {
+			PlayerPrefs.SetInt (GameControl.BEST_SCORE_KEY, runScore);
 			// SendScore is given the device id, so that id is what goes out as the leaderboard
 			// username.
 			if (CheckInternet())
@@ -427,10 +427,10 @@ public class GameGUI : MonoBehaviour
 		}
 		
 		string CoinsCollected = "" + currentCoins;
-		string YourScore = "" + currentLevel;
+		string YourScore = "" + runScore;
 		// Shows the larger of the stored and current score, so a new record is visible in the same
 		// frame it is written.
-		string BestScore = "" + (currentScore>currentLevel	?	currentScore	:	currentLevel);
+		string BestScore = "" + (savedBestScore>runScore	?	savedBestScore	:	runScore);
 		string GameBestScore = "" + PlayerPrefs.GetInt(GameControl.GAME_BESTSCORE_KEY);
 		
 		GUI.DrawTexture(DialogsBgRect.rect, GameOverBgTex);
@@ -592,8 +592,8 @@ public class GameGUI : MonoBehaviour
 	public virtual void SaveCoins () {
 		// The run's coins are added to the saved total, so a second call for the same run would
 		// count them twice.
-		int temp = GameControl.coins + PlayerPrefs.GetInt(GameControl.COINS_KEY);
-		PlayerPrefs.SetInt (GameControl.COINS_KEY, temp);
+		int totalCoins = GameControl.coins + PlayerPrefs.GetInt(GameControl.COINS_KEY);
+		PlayerPrefs.SetInt (GameControl.COINS_KEY, totalCoins);
 		PlayerPrefs.Save ();
 	}
 

@@ -79,7 +79,7 @@ public class PlayerCar_Script : MonoBehaviour
 	float coinsYPos = 0.2726088f;
 	float bridgePos = 0.0f;
 	
-	Transform NitoBoostTm;
+	Transform NitroBoostTm;
 	Transform NosBoostTm;
 
 	float NosCollectionTime = 0.0f;
@@ -245,7 +245,7 @@ public class PlayerCar_Script : MonoBehaviour
 		}
 		
 		CoinsPyramid = GameObject.Find("CoinPyramid").transform;
-		NitoBoostTm = GameObject.Find("Nitro").transform;
+		NitroBoostTm = GameObject.Find("Nitro").transform;
 		
 		// This is braking region for touch
 		BrakeRect = new Rect(Screen.width*0.1f,Screen.height*0.2f,0.7f*Screen.width,0.4f*Screen.width);		
@@ -536,14 +536,14 @@ public class PlayerCar_Script : MonoBehaviour
 		foreach (ContactPoint contact in collision.contacts)
 		{
 			// Every contact point counts, so a single impact with several contacts adds several.
-			// Once the limit is reached, each later matching contact calls crashBike again.
+			// Once the limit is reached, each later matching contact calls crashCar again.
 			if(contact.otherCollider.name.Equals("Collider1") || contact.otherCollider.name.Equals("Collider2") || contact.otherCollider.name.Equals("SideCollider1") || contact.otherCollider.name.Equals("SideCollider2"))
 			{
 				total_collision++;
 				
 				if(total_collision>= maxCollision)
 				{
-					crashBike();
+					crashCar();
 	
 					GameControl.GetInstance().isCrashed = true;
 				}
@@ -552,7 +552,7 @@ public class PlayerCar_Script : MonoBehaviour
 	}
 	
 	
-	 public virtual void crashBike()
+	 public virtual void crashCar()
 	{
 		audio.clip = au_crashSound;
 		audio.PlayOneShot(au_crashSound);
@@ -561,7 +561,7 @@ public class PlayerCar_Script : MonoBehaviour
 
     public virtual System.Collections.IEnumerator placeVehicles()
 	{
-		long PlayerBikePos = (long)_transform.position.z;
+		long PlayerCarPos = (long)_transform.position.z;
 		
 		// The integer Random.Range excludes its upper bound. This gives vehicle kinds 1-3 and
 		// lanes 1-7, so every case below is reachable.
@@ -581,39 +581,39 @@ public class PlayerCar_Script : MonoBehaviour
 			switch(RndTrack)
 			{
 				case 1: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal,CarPosition.Center);
 				
 				break;
 				
 				case 2:
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Right,CarPosition.Center);
 			
 				break;
 
 				case 3: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Left,CarPosition.Center);
 				break;
 
 				case 4: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Right,CarPosition.Left);
 				break;
 
 				case 5: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal,CarPosition.Left);
 				break;
 
 				case 6: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Left,CarPosition.Right);
 				break;
 
 				case 7: 
-				Car1Instances[car1Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car1Instances[car1Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal,CarPosition.Right);
 				break;
 			}
@@ -632,38 +632,38 @@ public class PlayerCar_Script : MonoBehaviour
 			switch(RndTrack)
 			{
 				case 1: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal,CarPosition.Center);
 				break;
 				
 				case 2: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Right,CarPosition.Center);
 			
 				break;
 
 				case 3: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Left,CarPosition.Center);
 				break;
 
 				case 4: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Right,CarPosition.Left);
 				break;
 
 				case 5: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal,CarPosition.Left);
 				break;
 
 				case 6: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Left,CarPosition.Right);
 				break;
 
 				case 7: 
-				TruckInstances[truckCount].transform.position = new Vector3(TruckPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				TruckInstances[truckCount].transform.position = new Vector3(TruckPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal,CarPosition.Right);
 				break;
 			}
@@ -682,37 +682,37 @@ public class PlayerCar_Script : MonoBehaviour
 			switch(RndTrack)
 			{
 				case 1: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal,CarPosition.Center);
 				break;
 				
 				case 2: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Right,CarPosition.Center);
 				break;
 
 				case 3: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosCenter,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Left,CarPosition.Center);
 				break;
 
 				case 4: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Right,CarPosition.Left);
 				break;
 
 				case 5: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosLeft,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal,CarPosition.Left);
 				break;
 
 				case 6: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Left,CarPosition.Right);
 				break;
 
 				case 7: 
-				Car2Instances[car2Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerBikePos + GapBetweenCars);
+				Car2Instances[car2Count].transform.position = new Vector3(CarPosRight,CarPosY,PlayerCarPos + GapBetweenCars);
 				Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal,CarPosition.Right);
 				break;
 			}
@@ -807,15 +807,15 @@ public class PlayerCar_Script : MonoBehaviour
 		switch(value)
 		{
 			case 1:
-			NitoBoostTm.position = new UnityEngine.Vector3(-42.75893f,coinsYPos,Position.z + gap);
+			NitroBoostTm.position = new UnityEngine.Vector3(-42.75893f,coinsYPos,Position.z + gap);
 			break;
 			
 			case 2:
-			NitoBoostTm.position = new Vector3(-57.45959f,coinsYPos,Position.z + gap);
+			NitroBoostTm.position = new Vector3(-57.45959f,coinsYPos,Position.z + gap);
 			break;
 			
 			case 3:
-			NitoBoostTm.position = new Vector3(-72.72135f,coinsYPos,Position.z + gap);
+			NitroBoostTm.position = new Vector3(-72.72135f,coinsYPos,Position.z + gap);
 			break;
 		}
 		

@@ -90,20 +90,20 @@ public class SelectionMenuScript : MonoBehaviour
 		// The title bar is 0.8h wide and centred horizontally. On 1920x1080 it is 864 wide at x
 		// 528 and 162 tall.
 		float width = 0.8f * h;
-		Rect position = new Rect(0.5f * w - 0.8f * h * 0.5f, 0 * h, width, 0.15f * h);
-		GUI.BeginGroup(position);
-		int num = (int) position.width;
-		int num2 = (int) position.height;
-		GUI.DrawTexture(new Rect(0, 0, num, num2), CarTitleFrame);
+		Rect titleRect = new Rect(0.5f * w - 0.8f * h * 0.5f, 0 * h, width, 0.15f * h);
+		GUI.BeginGroup(titleRect);
+		int titleWidth = (int) titleRect.width;
+		int titleHeight = (int) titleRect.height;
+		GUI.DrawTexture(new Rect(0, 0, titleWidth, titleHeight), CarTitleFrame);
 		// MainGUI is shared and restyled before each label. Font sizes go through
 		// GameControl.GetFontSize.
 		MainGUI.fontSize = GameControl.GetFontSize(18);
 		MainGUI.normal.textColor = Color.white;
 		MainGUI.alignment = TextAnchor.MiddleCenter;
-		GUI.Label(new Rect(0.1f * num, 0.03f * num2, 0.8f * num, 0.1f * num), CarName, MainGUI);
+		GUI.Label(new Rect(0.1f * titleWidth, 0.03f * titleHeight, 0.8f * titleWidth, 0.1f * titleWidth), CarName, MainGUI);
 		MainGUI.fontSize = GameControl.GetFontSize(40);
 		MainGUI.normal.textColor = Color.yellow;
-		GUI.Label(new Rect(0.05f * num, 0.35f * num2, 0.9f * num, 0.1f * num), CarStatus, MainGUI);
+		GUI.Label(new Rect(0.05f * titleWidth, 0.35f * titleHeight, 0.9f * titleWidth, 0.1f * titleWidth), CarStatus, MainGUI);
 		GUI.EndGroup();
 		// Prev goes Ferrarienzo, RoadStream, Murcilago, then back to Ferrarienzo.
 		if (GUI.Button(new Rect(0.005f * w, 0.4f * h, 0.1f * w, 0.11f * w), string.Empty, PrevBtnStyle))
@@ -229,12 +229,12 @@ public class SelectionMenuScript : MonoBehaviour
 		// is open.
 		GUI.Label(new Rect(0.06f * w, 0, 0.1f * w, 0.1f * w), "" + CoinsCollected, MainGUI);
 		// The bottom bar spans the full width and is 0.15h tall, starting 0.17h above the bottom.
-		// Its buttons are squares with side num4.
-		Rect position2 = new Rect(0, h - 0.17f * h, w, 0.15f * h);
-		GUI.BeginGroup(position2);
-		int num3 = (int) position2.width;
-		int num4 = (int) position2.height;
-		if (GUI.Button(new Rect(0.04f * num3, 0, num4, num4), string.Empty, BackBtnStyle))
+		// Its buttons are squares with side barHeight.
+		Rect bottomBarRect = new Rect(0, h - 0.17f * h, w, 0.15f * h);
+		GUI.BeginGroup(bottomBarRect);
+		int barWidth = (int) bottomBarRect.width;
+		int barHeight = (int) bottomBarRect.height;
+		if (GUI.Button(new Rect(0.04f * barWidth, 0, barHeight, barHeight), string.Empty, BackBtnStyle))
 		{
 			Application.LoadLevel(1);
 		}
@@ -246,15 +246,15 @@ public class SelectionMenuScript : MonoBehaviour
 		}
 		else
 		{
-			if (GUI.Button(new Rect(num3 - 0.15f * num3, 0, num4, num4), string.Empty, StartBtnStyle))
+			if (GUI.Button(new Rect(barWidth - 0.15f * barWidth, 0, barHeight, barHeight), string.Empty, StartBtnStyle))
 			{
 				isLocked = false;
 				isLoading = true;
 				Application.LoadLevel(3);
 			}
 		}
-		Rect position3 = new Rect(0.4f * num3, 0.12f * num4, 0.2f * num3, 0.06f * num3);
-		GUI.BeginGroup(position3);
+		Rect centerGroupRect = new Rect(0.4f * barWidth, 0.12f * barHeight, 0.2f * barWidth, 0.06f * barWidth);
+		GUI.BeginGroup(centerGroupRect);
 		GUI.EndGroup();
 		GUI.EndGroup();
 		if (isLocked)
