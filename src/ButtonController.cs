@@ -237,8 +237,6 @@ public class ButtonController : MonoBehaviour {
 		float ratio = GetMainGameViewSize().x/GetMainGameViewSize().y;
 		float diffx = ratio/baseWidth;
 		Debug.Log("diffy: " + diffx);
-		float diffValue = 0;
-		diffValue = (diffx - 1)*GetMainGameViewSize().y;
 		return value * GetMainGameViewSize().y/designHeight;
 	}
 	

@@ -268,9 +268,6 @@ public class GameGUI : MonoBehaviour
 		// side lines up with the screen edge.
 		PauseDlgRect = new LTRect(w, 0, 0.98f*h, h);
 		
-		int pauseDlgWidth = (int)(DialogsBgRect.rect.width);
-		int pauseDlgHeight = (int)(DialogsBgRect.rect.height);
-		
 		// The big game-over frame starts one screen height above the view and drops to y = 0; the
 		// small frame starts off the right edge.
 		GOBigFrameRect = new LTRect(0.1f*h, -h, 0.99f*h, h);
@@ -476,9 +473,6 @@ public class GameGUI : MonoBehaviour
 		}
 		GUI.EndGroup ();
 		
-		int SmallFrameW = (int)(GOBigFrameRect.rect.width);
-		int SmallFrameH = (int)(GOBigFrameRect.rect.height);
-		
 		GUI.DrawTexture(new Rect(0.4f*w, 0.4f*h, 0.2f*w, 0.1f*h), PlayerScoreTex);
 		GUI.DrawTexture(new Rect(0.65f*w, 0.4f*h, 0.2f*w, 0.15f*h), PlayerTopScoreTex);
 		
@@ -514,9 +508,6 @@ public class GameGUI : MonoBehaviour
 		
 		GUI.DrawTexture(DialogsBgRect.rect, PauseBgTex);
 		
-		int PauseBgW = (int)(DialogsBgRect.rect.width);
-		int PauseBgH = (int)(DialogsBgRect.rect.height);
-
 		if (GUI.Button(new Rect (0.2f*Screen.width, 0.5f*Screen.height, 0.2f*Screen.width, 0.2f*Screen.width), "", ResumeBtnStyle))
 		{
 			// timeScale is set back to 1 first because the closing tween that follows needs time

@@ -195,7 +195,6 @@ public class PlayerCar_Script : MonoBehaviour
 		startPosition = (int)transform.position.z;
 		startPosForCoins = (int)transform.position.z;
 		startPosForNOS = (int)transform.position.z;
-		GameObject mainTrack = GameObject.Find("TrackDesert");
 
 		GameControl.GetInstance().isCrashed = false;
 
@@ -303,7 +302,6 @@ public class PlayerCar_Script : MonoBehaviour
 		// block below is then skipped for that frame.
 		BrakePressed = false;
 
-		int i = 0;
 		foreach (Touch touch in Input.touches) 
 		{
 			spotLight1.SetActive(true);
@@ -325,7 +323,6 @@ public class PlayerCar_Script : MonoBehaviour
 					BrakePressed = true;
 				}
 			}
-			i++;
 		}
 		
 		if(!BrakePressed) 
@@ -503,9 +500,6 @@ public class PlayerCar_Script : MonoBehaviour
 					NosTimeNoted = true;
 				}
 
-				float Timer = Time.time - NosCollectionTime;
-				Timer = Mathf.Round(Timer * 10.0f) / 10.0f;
-				
 				// The boost lasts 2 seconds from the first frame NosCollected is seen. Clearing
 				// the flags lets a new pickup start a fresh timer.
 				if(Time.time - NosCollectionTime < 2.0f)
