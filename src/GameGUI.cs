@@ -10,7 +10,7 @@ public class GameGUI : MonoBehaviour
 	int w;
 	int h;
 
-	#region inspector memebers
+	#region inspector members
 	public GUIStyle health_bg;
 	public GUIStyle health_color;
 	public GUIStyle health_low_color;
@@ -663,10 +663,10 @@ public class GameGUI : MonoBehaviour
 
 
         GUI.BeginGroup (new Rect(0.03f*w,0.65f*h,200,200));
-		Rect SpeedOMeterRect = (new Rect(0,0,200,200));
+		Rect SpeedOMeterRect = new Rect(0,0,200,200);
 		GUI.DrawTexture(SpeedOMeterRect, SpeedOMeter);
 		
-		Rect NeedleRect = (new Rect(94, 25, 12,80));
+		Rect NeedleRect = new Rect(94, 25, 12,80);
 		Vector2 pivot = new Vector2(99.5f, 99.5f);
 		// Needle angle is speed*0.78 - 140 degrees: at 0 speed it points at -140, at 100 it points
 		// at -62, at 180 it reaches 0.4 (about straight up).

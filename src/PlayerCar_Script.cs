@@ -777,7 +777,7 @@ public class PlayerCar_Script : MonoBehaviour
 		switch(value)
 		{
 			case 1:
-			CoinsPyramid.position = new UnityEngine.Vector3(-42.75893f,coinsYPos,Position.z + gap);
+			CoinsPyramid.position = new Vector3(-42.75893f,coinsYPos,Position.z + gap);
 			break;
 			
 			case 2:
@@ -801,7 +801,7 @@ public class PlayerCar_Script : MonoBehaviour
 		switch(value)
 		{
 			case 1:
-			NitroBoostTm.position = new UnityEngine.Vector3(-42.75893f,coinsYPos,Position.z + gap);
+			NitroBoostTm.position = new Vector3(-42.75893f,coinsYPos,Position.z + gap);
 			break;
 			
 			case 2:
