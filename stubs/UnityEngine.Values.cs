@@ -261,11 +261,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static float Round(float f)
-		{
-			return (float) Math.Round(f, MidpointRounding.ToEven);
-		}
-
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			if (Math.Abs(target - current) <= maxDelta)
